@@ -707,6 +707,9 @@ namespace Ixlelin.UserPanel
 		{
 			switch(cMethod.UDEF_CODE  )
 			{
+				case "SEARCH" :
+					_Entity = Search(cMethod, _Entity);
+					break;
 					
 				default :
 					break;

@@ -150,6 +150,19 @@ public class UID02603CTests : IDisposable
 	}
 
 	[Fact]
+	public void Search_lists_the_rows_and_each_can_be_picked()
+	{
+		string page = Post("ADMIN", "ZZEvents=USERDEF&ZZUDEF_CODE=SEARCH");
+		Assert.Contains("<th>ROLE_CODE</th><th>TABLE_NAME</th><th>SECURITY_CODE1</th>", page);
+		Assert.Contains("<td>CLERK</td><td>ZNTABLEM</td><td></td><td>10</td>", page);
+		MatchCollection picks = Regex.Matches(page, "formaction=\"[^\"]*ZZUDEF_CODE=PICKUP[^\"]*ZZEventOpts=([^\"]*)\"");
+		Assert.Equal(3, picks.Count);
+		string opened = Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=PICKUP&ZZEventOpts=" + WebUtility.HtmlDecode(picks[0].Groups[1].Value));
+		Assert.Equal("ZNROLETM", Field(opened, "TABLE_NAME"));
+		Assert.Contains("UID02603C: NotAccessRight", Post("NOBODY", "ZZEvents=USERDEF&ZZUDEF_CODE=SEARCH"));
+	}
+
+	[Fact]
 	public void Activetab_restores_the_panel_state()
 	{
 		Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=LOOKUP&ZZLookup=LER&ZZWebOption=ROLE_CODE&ZZEventStatus=RETRIEVE&ZZEventStage=S2");
