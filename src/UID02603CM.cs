@@ -698,6 +698,7 @@ namespace Ixlelin.UserPanel
 		
 		private static bool IsEntityColumn(string name)
 		{
+			name = name.Substring(name.IndexOf('.') + 1);
 			BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase;
 			return typeof(ZNTABLEMEntity).GetProperty(name, flags) != null
 				|| typeof(ZNTABLEMEntity).GetField(name, flags) != null;

@@ -142,6 +142,19 @@ public class UID02603CTests : IDisposable
 	}
 
 	[Fact]
+	public void Lookup_in_any_column_needs_the_text_in_one_of_them()
+	{
+		Sql("DELETE FROM ZNTABLEM WHERE ROLE_CODE = 'ADMIN' AND TABLE_NAME = 'ZNTABLEM'; UPDATE ZNTABLEM SET SECURITY_CODE1 = 'BLUE' WHERE ROLE_CODE = 'CLERK'");
+		string page = Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=LOOKUP&ZZLookup=LU&ZZWebOption=ZZLOOKUP_ANY_COLUMN");
+		Assert.Equal("CLERK", Field(page, "ROLE_CODE"));
+		Assert.Equal("BLUE", Field(page, "SECURITY_CODE1"));
+		page = Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=LOOKUP&ZZLookup=NOWHERE&ZZWebOption=ZZLOOKUP_ANY_COLUMN&TABLE_NAME=KEPT");
+		Assert.Equal("KEPT", Field(page, "TABLE_NAME"));
+		Assert.Equal("", Field(page, "ROLE_CODE"));
+		Assert.DoesNotContain("<li>", page);
+	}
+
+	[Fact]
 	public void Pickup_opens_the_row_of_the_posted_key()
 	{
 		string key = Convert.ToBase64String(Encoding.UTF8.GetBytes("ROLE_CODE=ADMIN")) + "|" + Convert.ToBase64String(Encoding.UTF8.GetBytes("TABLE_NAME=ZNROLETM"));
