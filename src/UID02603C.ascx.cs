@@ -119,7 +119,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "TABLE_NAME";
 
                     _UID02603CV.ZZPanels["UID02603C", "lookup"] = _UID02603CV.ZZLookup;
-                    _UID02603CV.ZZPanels["UID02603C", "column"] = _UID02603CV.ZZLookup;
+                    _UID02603CV.ZZPanels["UID02603C", "column"] = _UID02603CV.ZZWebOption;
                 }
             }
 			else if(cDefined_Code == "PICKUP")
@@ -149,9 +149,6 @@ namespace Ixlelin.UserPanel
 				objEntity.ROLE_CODE	= _UID02603CV.ZZPanels["UID02603A", "XROLE_CODE"];
 				
             }
-            // This runs after every branch, so the role always comes from the parent panel's
-            // XROLE_CODE and overrides a role taken from PICKUP.
-            objEntity.ROLE_CODE = _UID02603CV.ZZPanels["UID02603A", "XROLE_CODE"];
 
             ZZTrace.Debug(ZFILE_NAME, "...123456...DATA_STATUS_CODE1 " );  
 			UID02603CE	tEntity;

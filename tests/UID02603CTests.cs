@@ -125,6 +125,7 @@ public class UID02603CTests : IDisposable
 	{
 		Assert.Equal("ZNROLETM", Field(Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=CANCEL&TABLE_NAME=ZNTABLEM"), "TABLE_NAME"));
 		Assert.Equal("ZNTABLEM", Field(Post("ADMIN", "ZZEvents=RETRIEVE&TABLE_NAME=ZNTABLEM"), "TABLE_NAME"));
+		Assert.Equal("10", Field(Post("ADMIN", "ZZEvents=RETRIEVE&ROLE_CODE=CLERK&TABLE_NAME=ZNTABLEM"), "SECURITY_RIGHT"));
 		// No row: the posted entity stays, and no exception.
 		string page = Post("ADMIN", "ZZEvents=RETRIEVE&TABLE_NAME=NOSUCH");
 		Assert.Equal("NOSUCH", Field(page, "TABLE_NAME"));
@@ -160,6 +161,10 @@ public class UID02603CTests : IDisposable
 		string key = Convert.ToBase64String(Encoding.UTF8.GetBytes("ROLE_CODE=ADMIN")) + "|" + Convert.ToBase64String(Encoding.UTF8.GetBytes("TABLE_NAME=ZNROLETM"));
 		string page = Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=PICKUP&TABLE_NAME=ZNTABLEM&ZZEventOpts=" + HttpUtility.UrlEncode(key));
 		Assert.Equal("ZNROLETM", Field(page, "TABLE_NAME"));
+		key = Convert.ToBase64String(Encoding.UTF8.GetBytes("ROLE_CODE=CLERK")) + "|" + Convert.ToBase64String(Encoding.UTF8.GetBytes("TABLE_NAME=ZNTABLEM"));
+		page = Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=PICKUP&ZZEventOpts=" + HttpUtility.UrlEncode(key));
+		Assert.Equal("CLERK", Field(page, "ROLE_CODE"));
+		Assert.Equal("10", Field(page, "SECURITY_RIGHT"));
 	}
 
 	[Fact]
@@ -184,6 +189,8 @@ public class UID02603CTests : IDisposable
 		Assert.Contains("<option value=\"ROLE_CODE\" selected>", page);
 		Assert.Equal("S2", Field(page, "ZZEventStage"));
 		Assert.Equal("ZNROLETM", Field(page, "TABLE_NAME"));
+		Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=LOOKUP&ZZLookup=SECURITY_RIGHT");
+		Assert.DoesNotMatch("<option value=\"[^\"]+\" selected>", Post("ADMIN", "ZZEvents=RETRIEVE&ZZUDEF_CODE=ACTIVETAB"));
 	}
 
 	[Fact]
