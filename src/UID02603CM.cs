@@ -77,6 +77,7 @@ namespace Ixlelin.UserPanel
 				objCondition.Equals("ROLE_CODE",_Entity.ROLE_CODE);
 				_DataPermission.TABLE_NAME	= "ZNROLETM";	
 				_DataPermission.AccessCondition(objCondition);
+				_DataPermission.TABLE_NAME	= "ZNTABLEM";
 				objEntityContainer = Trans.RetrieveEntitys(objRetrieveEntity); 
 				if(objEntityContainer.Count == 0)
 				{

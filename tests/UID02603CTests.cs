@@ -232,6 +232,9 @@ public class UID02603CTests : IDisposable
 		Assert.Contains("TABLE_NAME: DataNotFd", Post("ADMIN", "ZZEvents=UPDATE&ROLE_CODE=SALES&TABLE_NAME=ZNROLETM"));
 		Assert.Contains("ROLE_CODE: DataNotFd", Post("ADMIN", "ZZEvents=UPDATE&ROLE_CODE=NOBODY&TABLE_NAME=ZNROLETM"));
 		Assert.Contains("TABLE_NAME: DataMiss", Post("ADMIN", "ZZEvents=UPDATE&ROLE_CODE=ADMIN"));
+		// The role's ZNROLETM row, read by the role check, does not stand for the ZNTABLEM row.
+		Sql("UPDATE ZNTABLEM SET DATA_ACCESS = 1, UPDATE_FM = 1, UPDATE_TO = 50 WHERE ROLE_CODE = 'ADMIN' AND TABLE_NAME = 'ZNROLETM'");
+		Assert.DoesNotContain("<li>", Post("ADMIN", "ZZEvents=UPDATE&ROLE_CODE=ADMIN&TABLE_NAME=ZNTABLEM&SECURITY_CODE2=S3&SECURITY_RIGHT=90"));
 	}
 
 	[Fact]
