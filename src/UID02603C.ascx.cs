@@ -362,7 +362,7 @@ namespace Ixlelin.UserPanel
 
 			catch(LogisticException err)
 			{
-                // Business exceptions are shown to the user; other exceptions are only logged.
+                // Business exceptions are shown to the user as they are; other exceptions by their message.
                 _UID02603CV.Exceptions.Add(err);
 				ZZTrace.Error(ZFILE_NAME, err);
 				
@@ -380,6 +380,7 @@ namespace Ixlelin.UserPanel
 			
 			catch(Exception err)
 			{
+				_UID02603CV.Exceptions.Add(new LogisticException("UID02603C", err.Message, ""));
 				ZZTrace.Error(ZFILE_NAME,err);
 				
 				try

@@ -282,9 +282,9 @@ public class UID02603CTests : IDisposable
 	[Fact]
 	public void A_failed_request_keeps_nothing_it_wrote()
 	{
-		// The insert itself stands, then the trigger fails the request before the commit.
+		// The insert itself stands, then the trigger fails the request before the commit; the page tells why.
 		Sql("CREATE TRIGGER FAILS AFTER INSERT ON ZNTABLEM BEGIN SELECT RAISE(FAIL, 'refused'); END");
-		Post("ADMIN", "ZZEvents=ADDNEW&ROLE_CODE=SALES&TABLE_NAME=ZZQUERY");
+		Assert.Matches("<li>UID02603C: [^<]*refused \\(\\)</li>", Post("ADMIN", "ZZEvents=ADDNEW&ROLE_CODE=SALES&TABLE_NAME=ZZQUERY"));
 		Assert.Equal("ADMIN/ZNROLETM ADMIN/ZNTABLEM CLERK/ZNTABLEM", Rows("1"));
 	}
 }
