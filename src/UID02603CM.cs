@@ -200,7 +200,6 @@ namespace Ixlelin.UserPanel
 			}	
 			objWxf.XDeclareFinal();	
 
-			AttributeMapping	objAttributeMapping	 = null;
 			ZZCOLUMN			objZZCOLUMN 		 = new ZZCOLUMN();
 			string				P_DATA				 = "";
 			
@@ -211,9 +210,8 @@ namespace Ixlelin.UserPanel
 				P_DATA			   ="";
 				objWxf.AddNew();
 				int i=0;
-				foreach (AttributeMapping loopobjAttributeMapping in objZZQLite.AttributeMappings)
+				foreach (AttributeMapping objAttributeMapping in objZZQLite.AttributeMappings)
 				{
-					objAttributeMapping = loopobjAttributeMapping;
 					object obj = objQueryRows[i];
 					objWxf[objAttributeMapping.Name]=obj;
 
@@ -705,12 +703,12 @@ namespace Ixlelin.UserPanel
 				|| typeof(ZNTABLEMEntity).GetField(name, flags) != null;
 		}
 		
-		public UID02603CE UserDefine(XEventArgs cMethod ,UID02603CE _Entity)
+		public UID02603CE UserDefine(XEventArgs objEventArgs ,UID02603CE _Entity)
 		{
-			switch(cMethod.UDEF_CODE  )
+			switch(objEventArgs.UDEF_CODE  )
 			{
 				case "SEARCH" :
-					_Entity = Search(cMethod, _Entity);
+					_Entity = Search(objEventArgs, _Entity);
 					break;
 					
 				default :
