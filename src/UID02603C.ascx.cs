@@ -411,8 +411,6 @@ namespace Ixlelin.UserPanel
 		{
             _UID02603CV.OnInit(objHttpContext);
             base.DbName = _UID02603CV.DbName;
-            
-            base.DbName = _UID02603CV.DbName;
             base.ZZEventArgs = _UID02603CV.ZZEventArgs;
             base.ZZVIEW_STATUS_CODE = _UID02603CV.ZZVIEW_STATUS_CODE;
 
